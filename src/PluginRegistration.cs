@@ -67,6 +67,10 @@ namespace PluginRegistration
 
         static string getNetDir()
         {
+            // NETDIR points at regasm.exe's folder where the Windows runtime folder is missing, e.g. under Mono.
+            string netDir = Environment.GetEnvironmentVariable("NETDIR");
+            if (!String.IsNullOrEmpty(netDir))
+                return netDir.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             string dir = Environment.GetFolderPath(Environment.SpecialFolder.System);
             // The system folder's parent is the Windows directory.
             dir = Path.GetDirectoryName(dir);
