@@ -6,7 +6,7 @@ namespace PluginRegistration
 {
     class PluginRegistration
     {
-        static string gdAssemby = "gdJeniuSPlugin.dll";
+        static string gdAssembly = "gdJeniuSPlugin.dll";
 
         [STAThread]
         static void Main(string[] args)
@@ -44,7 +44,7 @@ namespace PluginRegistration
             // The assembly name is relative, so regasm resolves it against the current working
             // directory; /codebase records the file path so the library loads from outside the
             // global assembly cache.
-            ProcessStartInfo psi = new ProcessStartInfo(getNetDir()+"regasm.exe", gdAssemby + " /codebase");
+            ProcessStartInfo psi = new ProcessStartInfo(getNetDir()+"regasm.exe", gdAssembly + " /codebase");
             psi.WindowStyle = ProcessWindowStyle.Hidden;
             Process p = Process.Start(psi);
             // Polls every 200 ms so the utility returns only after regasm has exited.
@@ -56,7 +56,7 @@ namespace PluginRegistration
 
         static void unregister()
         {
-            ProcessStartInfo psi = new ProcessStartInfo(getNetDir()+"regasm.exe", "/unregister " + gdAssemby);
+            ProcessStartInfo psi = new ProcessStartInfo(getNetDir()+"regasm.exe", "/unregister " + gdAssembly);
             psi.WindowStyle = ProcessWindowStyle.Hidden;
             Process p = Process.Start(psi);
             while (!p.HasExited)
